@@ -1,0 +1,43 @@
+using System;
+using Nancy.Hosting.Self;
+using Nancy;
+
+namespace nancyCom
+{
+    public class Program
+    {
+            NancyHost host = null;
+
+        
+        public string tipoFiscal = "H";
+        
+        static void Main(string[] args)
+        {
+            Program p = new Program();
+            p.start();
+        }
+
+        public void start()
+        {
+
+            var hostConfigs = new HostConfiguration()
+            {
+                UrlReservations = new UrlReservations() { CreateAutomatically = true }
+            };
+
+            var uri = new Uri("https://127.0.0.1:8998");
+            
+            var nancyHost = new NancyHost(uri, new DefaultNancyBootstrapper(), hostConfigs);
+            host = nancyHost;
+            nancyHost.Start();
+         
+
+        }
+
+        public void stop()
+        {
+            host.Stop();
+        }
+
+    }
+}
