@@ -15,6 +15,9 @@ namespace nancyCom
         {
             Program p = new Program();
             p.start();
+            // Sirve hasta que el usuario pulse Enter; sin consola, hasta que se termine el proceso.
+            while (Console.ReadLine() == null) System.Threading.Thread.Sleep(1000);
+            p.stop();
         }
 
         public void start()

@@ -1,7 +1,5 @@
 using FiscalesDTO;
 using Nancy;
-using Nancy.ModelBinding;
-using Nancy.TinyIoc;
 using System;
 using System.Text;
 using System.Xml.Serialization;

@@ -1,0 +1,16 @@
+#!/usr/bin/env bash
+# Builds and starts the service (bash start.sh) or the window (bash start.sh window) under Mono, in
+# the culture the code was written for. Both run in run/, where C:\TSSQL\... lands with MONO_IOMAP.
+set -e
+cd "$(dirname "$0")"
+dotnet build -nologo -v q InterfazDispositivos.sln > /dev/null
+bash stubs/cert.sh
+mkdir -p "run/C:/TSSQL/backup-logs"
+[ -f "run/C:/TSSQL/InterfazDispositivo.ini" ] || cp 004_nancyCom/InterfazDispositivo.ini "run/C:/TSSQL/"
+cd run
+export MONO_IOMAP=all LANG=es_AR.UTF-8
+if [ "$1" = window ]; then
+  exe=../003_Hasar2G/bin/Debug/net48/InterfazDispositivos.exe
+  if [ -n "$DISPLAY" ]; then exec mono "$exe"; else exec xvfb-run -a mono "$exe"; fi
+fi
+exec mono ../004_nancyCom/bin/Debug/net48/nancyCom.exe
