@@ -208,7 +208,7 @@ namespace ClassLibraryEpson
                     {
                         if (item.import == 0)
                         {
-                            if ((item.nota == "Percepcion IVA" || item.nota == "Percepcion IIBB" || item.nota == "Percepcion TEM") || (item.nota == "Percepcion PyP"))
+                            if ((item.nota == "Percepcion IVA".ToUpper() || item.nota == "Percepcion IIBB".ToUpper() || item.nota == "Percepcion TEM".ToUpper()) || (item.nota == "Percepcion PyP".ToUpper()))
                             {
                                 continue;//skipeo las percepciones 
                             }
@@ -344,7 +344,7 @@ namespace ClassLibraryEpson
                 {
                       if (item.import == 0)
                       {
-                          if ((item.nota == "Percepcion IVA" || item.nota == "Percepcion IIBB" || item.nota == "Percepcion TEM") || (item.nota == "Percepcion PyP"))
+                          if ((item.nota == "Percepcion IVA".ToUpper() || item.nota == "Percepcion IIBB".ToUpper() || item.nota == "Percepcion TEM".ToUpper()) || (item.nota == "Percepcion PyP".ToUpper()))
                         {
                              continue;//skipeo las percepciones 
                          }
@@ -572,7 +572,7 @@ namespace ClassLibraryEpson
                 {
                     if(item.import == 0)
                     {
-                        if ((item.nota == "Percepcion IVA" || item.nota == "Percepcion IIBB" || item.nota == "Percepcion TEM") || (item.nota=="Percepcion PyP"))
+                        if ((item.nota == "Percepcion IVA".ToUpper() || item.nota == "Percepcion IIBB".ToUpper() || item.nota == "Percepcion TEM".ToUpper()) || (item.nota=="Percepcion PyP".ToUpper()))
                         {
                             continue;//skipeo las percepciones 
                         }

@@ -540,7 +540,7 @@ namespace ClassLibreryHasar
                     {
                         // A perception row with a zero import carries no amount, so it is neither
                         // an item nor a tribute and is skipped.
-                        if (item.nota == "Percepcion IVA" || item.nota == "Percepcion IIBB" || item.nota == "Percepcion TEM" || item.nota == "Percepcion PyP")
+                        if (item.nota == "Percepcion IVA".ToUpper() || item.nota == "Percepcion IIBB".ToUpper() || item.nota == "Percepcion TEM".ToUpper() || item.nota == "Percepcion PyP".ToUpper())
                         {
                             continue;
                         }
@@ -673,7 +673,7 @@ namespace ClassLibreryHasar
                     // Si el Importe es 0, el item se trata como Item Fiscal normal. De lo contrario se trata o bien como Pago o bien como Ajuste.
                     if (item.import == 0)
                     {
-                        if (item.nota == "Percepcion IVA" || item.nota == "Percepcion IIBB" || item.nota == "Percepcion TEM" || item.nota == "Percepcion PyP")
+                        if (item.nota == "Percepcion IVA".ToUpper() || item.nota == "Percepcion IIBB".ToUpper() || item.nota == "Percepcion TEM".ToUpper() || item.nota == "Percepcion PyP".ToUpper())
                         {
                             continue;
                         }
@@ -744,7 +744,7 @@ namespace ClassLibreryHasar
                     // Si el Importe es 0, el item se trata como Item Fiscal normal. De lo contrario se trata o bien como Pago o bien como Ajuste.
                     if (item.import == 0)
                     {
-                        if (item.nota == "Percepcion IVA" || item.nota == "Percepcion IIBB" || item.nota == "Percepcion TEM" || item.nota == "Percepcion PyP")
+                        if (item.nota == "Percepcion IVA".ToUpper() || item.nota == "Percepcion IIBB".ToUpper() || item.nota == "Percepcion TEM".ToUpper() || item.nota == "Percepcion PyP".ToUpper())
                         {
                             continue;
                         }

@@ -121,10 +121,10 @@ namespace nancyCom
             {
                 
                 XmlSerializer reader = new XmlSerializer(typeof(FiscalCmdDTO));
-                FileStream file = new FileStream(@"C:\TSSQL\CFiscal_request.xml", FileMode.Open);
-                obj = (FiscalCmdDTO)reader.Deserialize(file);
-
-                file.Close();
+                using (FileStream file = new FileStream(@"C:\TSSQL\CFiscal_request.xml", FileMode.Open))
+                {
+                    obj = (FiscalCmdDTO)reader.Deserialize(file);
+                }
             }
             catch (Exception e)
             {
@@ -138,7 +138,7 @@ namespace nancyCom
             try
             {
                 // get file Info
-                FileInfo info = new FileInfo(@"C:\\TSSQL\\fiscalnew.log");
+                FileInfo info = new FileInfo("C:\\TSSQL\\fiscalnew.log".Replace('\\', Path.DirectorySeparatorChar));
                 long size = info.Length;
               
               
@@ -148,8 +148,8 @@ namespace nancyCom
                     //Move File  
                     string _dateTime = DateTime.Now.ToString();
                     _dateTime = _dateTime.Replace(" ", "-").Replace(":", "-").Replace("/", "-");
-                    System.IO.File.Move(@"C:\\TSSQL\\fiscalnew.log", @"C:\\TSSQL\\backup-logs\\fiscalnew" + _dateTime + ".log");
-                    File.Create(@"C:\\TSSQL\\fiscalnew.log").Close();
+                    System.IO.File.Move(info.FullName, ("C:\\TSSQL\\backup-logs\\fiscalnew" + _dateTime + ".log").Replace('\\', Path.DirectorySeparatorChar));
+                    File.Create("C:\\TSSQL\\fiscalnew.log").Close();
                    
                 }
 

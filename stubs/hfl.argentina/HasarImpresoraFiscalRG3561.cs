@@ -347,7 +347,8 @@ namespace hfl.argentina
         {
             if (registro != null)
             {
-                var texto = argumentos.Select(a => a is string ? "\"" + a + "\"" : Convert.ToString(a, CultureInfo.InvariantCulture));
+                // An enum value with several names is written with its shortest one.
+                var texto = argumentos.Select(a => a is string ? "\"" + a + "\"" : a is Enum ? Enum.GetNames(a.GetType()).Where(n => Enum.Parse(a.GetType(), n).Equals(a)).OrderBy(n => n.Length).First() : Convert.ToString(a, CultureInfo.InvariantCulture));
                 File.AppendAllText(registro, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + metodo + "(" + string.Join(", ", texto) + ")" + Environment.NewLine);
             }
         }
