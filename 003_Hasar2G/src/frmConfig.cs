@@ -30,7 +30,7 @@ namespace Hasar2G
         {
             // Runs before mtxtboxIp.Text is set below. Setting the text fires TextChanged, which
             // rewrites the ini file, so the file must be read first or its TipoFiscal line would
-            // already be gone.
+            // already be rewritten as Hasar.
             leeParametrosIni();
             mtabControlOptions.SelectedIndex = 0;
             // leeParametrosIni always assigns ipControlador, so it is never null here. It is empty
@@ -39,7 +39,7 @@ namespace Hasar2G
             {
                 ipControlador = "192.168.1.1";
             }
-            // Fires mtxtboxIp_TextChanged, which writes the ini file with only the IP line.
+            // Fires mtxtboxIp_TextChanged, which writes the IP and the printer type to the ini file.
             mtxtboxIp.Text = ipControlador.ToString();
             nancyC.start();
             // The Checked setter only moves the toggle to match the host started above. The
@@ -167,9 +167,7 @@ namespace Hasar2G
 
         private void mtxtboxIp_TextChanged(object sender, EventArgs e)
         {
-            // WriteAllText replaces the whole file, so the file ends up holding only this IP line.
-            // A TipoFiscal line written earlier does not survive this write.
-            File.WriteAllText(@"C:\VALTAVEL\InterfazDispositivo.ini", "IP=" + mtxtboxIp.Text.ToString());
+            guardaParametrosIni();
         }
 
         private void mtileDiagnosticos_Click(object sender, EventArgs e)
@@ -237,7 +235,7 @@ namespace Hasar2G
                 {
                     // Saves the IP before connecting, so the address is kept even if conectar
                     // throws.
-                    System.IO.File.WriteAllText(@"C:\VALTAVEL\InterfazDispositivo.ini", "IP=" + mtxtboxIp.Text.ToString());
+                    guardaParametrosIni();
                     System.Console.Out.WriteLine("Abrir conexion fiscal HASAR");
                     p.conectar(mtxtboxIp.Text);
                 }
@@ -693,11 +691,11 @@ namespace Hasar2G
         private void leeParametrosIni()
         {
             ipControlador = "192.168.1.1";
-            if (!System.IO.File.Exists(@"C:\VALTAVEL\InterfazDispositivo.ini"))
+            if (!System.IO.File.Exists(@"C:\TSSQL\InterfazDispositivo.ini".Replace('\\', System.IO.Path.DirectorySeparatorChar)))
             {
                 return;
             }
-            string[] lines = System.IO.File.ReadAllLines(@"C:\VALTAVEL\InterfazDispositivo.ini");
+            string[] lines = System.IO.File.ReadAllLines(@"C:\TSSQL\InterfazDispositivo.ini");
             foreach (string s in lines)
             {
                 if (!(s.IndexOf("IP=") < 0))
@@ -859,9 +857,20 @@ namespace Hasar2G
 
         private void rbtTipoEpson_Click(object sender, EventArgs e)
         {
-            // Replaces the whole file with just this line, which drops the stored IP. On the next
-            // start the IP falls back to 192.168.1.1.
-            File.WriteAllText(@"C:\VALTAVEL\InterfazDispositivo.ini", "TipoFiscal=E");
+            guardaParametrosIni();
+        }
+
+        private void rbtTipoHasar_Click(object sender, EventArgs e)
+        {
+            guardaParametrosIni();
+        }
+
+        /// <summary>
+        /// Writes the IP and the printer type the window shows to the ini file the service reads.
+        /// </summary>
+        private void guardaParametrosIni()
+        {
+            File.WriteAllText(@"C:\TSSQL\InterfazDispositivo.ini", "IP=" + mtxtboxIp.Text.ToString() + "\r\nTipoFiscal=" + (rbtTipoEpson.Checked ? "E" : "H"));
         }
     }
 }

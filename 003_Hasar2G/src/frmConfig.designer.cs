@@ -467,6 +467,7 @@ namespace Hasar2G
             this.rbtTipoHasar.TabStop = true;
             this.rbtTipoHasar.Text = "Hasar";
             this.rbtTipoHasar.UseVisualStyleBackColor = true;
+            this.rbtTipoHasar.Click += new System.EventHandler(this.rbtTipoHasar_Click);
             // 
             // mlblNancyhost
             // 
