@@ -3,7 +3,7 @@
 # the culture the code was written for. Both run in run/, where C:\TSSQL\... lands with MONO_IOMAP.
 set -e
 cd "$(dirname "$0")"
-dotnet build -nologo -v q InterfazDispositivos.sln > /dev/null
+dotnet build -nologo -v q InterfazDispositivos.sln
 bash stubs/cert.sh
 mkdir -p "run/C:/TSSQL/backup-logs"
 [ -f "run/C:/TSSQL/InterfazDispositivo.ini" ] || cp 004_nancyCom/InterfazDispositivo.ini "run/C:/TSSQL/"
