@@ -153,9 +153,11 @@ namespace Tests
         [Fact]
         public void DocumentoNoFiscalSinCliente()
         {
-            Assert.Equal(Respuesta(Ok), Comando(Comprobante(Cabecera("W", "B"), Item("Pedido 7", "0", "0"), Item("Mesa 2", "0", "0"))));
+            string larga = new string('L', 120);
+            Assert.Equal(Respuesta(Ok), Comando(Comprobante(Cabecera("W", "B"), Item(larga, "0", "0"), Item("Mesa 2", "0", "0"))));
             Assert.Equal(new[] { "conectar", "AbrirDocumento", "ImprimirTextoGenerico", "ImprimirTextoGenerico", "CerrarDocumento" }, Llamadas());
             Assert.Contains(Texto("MESA 2"), Log());
+            Assert.Contains("ImprimirTextoGenerico(\"" + larga.Substring(0, 100) + "\")", Log());
         }
 
         [Fact]

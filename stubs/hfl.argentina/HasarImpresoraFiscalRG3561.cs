@@ -289,12 +289,18 @@ namespace hfl.argentina
         public RespuestaConsultarEstado ConsultarEstado(TiposComprobante tipo)
         {
             Registrar("ConsultarEstado", tipo);
-            var estado = ConsultarEstado();
+            var estado = Estado();
             ultimos.TryGetValue(tipo, out estado.numeroUltimo);
             return estado;
         }
 
         public RespuestaConsultarEstado ConsultarEstado()
+        {
+            Registrar("ConsultarEstado");
+            return Estado();
+        }
+
+        private RespuestaConsultarEstado Estado()
         {
             var estado = new RespuestaConsultarEstado { codigo = ultimoAbierto, enCurso = abierto != null };
             if (ultimoAbierto != null)
