@@ -14,6 +14,17 @@ namespace Tests
             ServicePointManager.ServerCertificateValidationCallback = (a, b, c, d) => true;
         }
 
+        /// <summary>Lets the window manager answer, for up to two seconds.</summary>
+        static void Esperar(Func<bool> hecho)
+        {
+            for (int i = 0; i < 40 && !hecho(); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            Application.DoEvents();
+        }
+
         static bool Responde()
         {
             try
@@ -153,17 +164,16 @@ namespace Tests
             {
                 // Minimizing needs a window manager (openbox in the README's test command).
                 ventana.Form.WindowState = FormWindowState.Minimized;
-                for (int i = 0; i < 50 && ventana.Form.Visible; i++)
-                {
-                    Application.DoEvents();
-                    System.Threading.Thread.Sleep(50);
-                }
-                Assert.False(ventana.Form.Visible);
+                Esperar(() => !ventana.Form.Visible);
                 var icono = (NotifyIcon)typeof(Hasar2G.frmConfig).GetField("minIcon", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ventana.Form);
+                Assert.False(ventana.Form.Visible);
                 Assert.True(icono.Visible);
-                // The double-click restores the window and takes the icon away. (Under Xvfb's
-                // window manager Mono maps the window iconified again, so only the icon is checked.)
                 Ventana.Invocar(icono, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0));
+                // The double-click restores the window and takes the icon away. (Driven from here,
+                // Mono under openbox maps the restored window iconified again, so its visibility is
+                // not checked; from the tray by hand the window comes back.)
+                Esperar(() => ventana.Form.WindowState == FormWindowState.Normal);
+                Assert.Equal(FormWindowState.Normal, ventana.Form.WindowState);
                 Assert.False(icono.Visible);
 
                 Ventana.Invocar(ventana.Control<PictureBox>("pictureBox1"), "OnDoubleClick", EventArgs.Empty);
