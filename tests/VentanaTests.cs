@@ -89,7 +89,7 @@ namespace Tests
             {
                 Assert.Equal("", ventana.Clic("mtpCierres", "mtileCierreX") + ventana.Clic("mtpCierres", "mtileCierreZ"));
                 Assert.Equal("", ventana.Clic("mtbCompTest", "mtileAbrirComp") + ventana.Clic("mtbCompTest", "mtileImprimirItem") + ventana.Clic("mtbCompTest", "mtileCerrarComp"));
-                Assert.Contains("Error al Imprimir Item=Error al cancelar comprobante: \n Mensaje: No hay un comprobante abierto.", ventana.Clic("mtbCompTest", "mtileImprimirItem"));
+                Assert.Contains("Error al Imprimir Item=Error al cargar item: \n Mensaje: No hay un comprobante abierto.", ventana.Clic("mtbCompTest", "mtileImprimirItem"));
             }
         }
 

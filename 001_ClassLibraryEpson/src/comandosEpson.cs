@@ -344,7 +344,7 @@ namespace ClassLibraryEpson
             {
                 string dsc_error = descripcionError(retorno);
                 grabarLog(" Error al consultar fecha y hora. Error " + dsc_error);
-                throw new Exception("Error al cargar datos delcliente: \n Mensaje: " + dsc_error);
+                throw new Exception("Error al consultar fecha y hora: \n Mensaje: " + dsc_error);
             }
             else
             {
@@ -443,7 +443,7 @@ namespace ClassLibraryEpson
             {
                 string dsc_error = descripcionError(retorno);
                 grabarLog(" Error al cargar item. Error: " + dsc_error);
-                throw new Exception("Error al cancelar comprobante: \n Mensaje: " + dsc_error);
+                throw new Exception("Error al cargar item: \n Mensaje: " + dsc_error);
             }
             else
             {
@@ -643,7 +643,7 @@ namespace ClassLibraryEpson
             {
                 dsc_error = descripcionError(retorno);
                 grabarLog(" Error al cargar la percepcion. Error: " + dsc_error);
-                throw new Exception("Error al Consultar numeracion: \n Mensaje: " + dsc_error);
+                throw new Exception("Error al cargar la percepcion: \n Mensaje: " + dsc_error);
             }
             else
             {
