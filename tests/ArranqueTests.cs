@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using System.IO;
 using System.Net;
 using System.Threading;
 using Xunit;
@@ -12,7 +11,6 @@ namespace Tests
         [Fact]
         public void MainSirveHastaQueSePulsaEnter()
         {
-            Directory.CreateDirectory(Path.Combine("C:", "TSSQL", "backup-logs"));
             Servicio.Ini("H");
             ServicePointManager.ServerCertificateValidationCallback = (a, b, c, d) => true;
             using (var proceso = Process.Start(new ProcessStartInfo("mono", "nancyCom.exe") { UseShellExecute = false, RedirectStandardInput = true }))

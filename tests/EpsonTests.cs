@@ -21,7 +21,7 @@ namespace Tests
             }
         }
 
-        static string Log()
+        internal static string Log()
         {
             return File.ReadAllText(Path.Combine("logs", DateTime.Now.Year.ToString() + DateTime.Now.Month + DateTime.Now.Day + "fiscalEpson.log"));
         }

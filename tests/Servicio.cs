@@ -20,7 +20,6 @@ namespace Tests
         public Servicio()
         {
             ServicePointManager.ServerCertificateValidationCallback = (a, b, c, d) => true;
-            Directory.CreateDirectory(Path.Combine("C:", "TSSQL", "backup-logs"));
             Ini("H");
             programa.start();
         }
@@ -30,8 +29,10 @@ namespace Tests
             programa.stop();
         }
 
+        /// <summary>Writes the ini in C:\TSSQL, with the folders the program writes to.</summary>
         public static void Ini(string tipoFiscal)
         {
+            Directory.CreateDirectory(Path.Combine("C:", "TSSQL", "backup-logs"));
             File.WriteAllText(@"C:\TSSQL\InterfazDispositivo.ini", "IP=127.0.0.1\nTipoFiscal=" + tipoFiscal + "\n");
         }
 

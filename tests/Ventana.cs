@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -20,8 +19,7 @@ namespace Tests
 
         public Ventana(string tipoFiscal)
         {
-            Directory.CreateDirectory(Path.Combine("C:", "TSSQL", "backup-logs"));
-            File.WriteAllText(@"C:\TSSQL\InterfazDispositivo.ini", "IP=127.0.0.1\r\nTipoFiscal=" + tipoFiscal + "\r\n");
+            Servicio.Ini(tipoFiscal);
             Form = new frmConfig();
             lector.Tick += (s, e) => LeerDialogos();
             lector.Start();

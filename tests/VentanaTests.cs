@@ -143,7 +143,7 @@ namespace Tests
                 Assert.False(ventana.Control<Control>("mtileDiagnosticos").Visible);
                 Assert.Equal("IP=127.0.0.1\r\nTipoFiscal=E", File.ReadAllText(@"C:\TSSQL\InterfazDispositivo.ini"));
                 Assert.Contains("OK: Comprobante", Servicio.Comando(Servicio.Comprobante(Servicio.Cabecera("W", "B"), Servicio.Item("Desde la ventana", "0", "0"))));
-                Assert.Contains("DESDE LA VENTANA", File.ReadAllText(Path.Combine("logs", DateTime.Now.Year.ToString() + DateTime.Now.Month + DateTime.Now.Day + "fiscalEpson.log")));
+                Assert.Contains("DESDE LA VENTANA", EpsonTests.Log());
                 ventana.Clic("mtpComZeus", "rbtTipoHasar");
                 ventana.Clic("mtpVarios", "mtileFechaHora");
                 Assert.True(ventana.Control<Control>("mtileDiagnosticos").Visible);
