@@ -19,8 +19,16 @@ namespace Tests
         public HasarTests()
         {
             Ini("H");
-            new HasarImpresoraFiscalRG3561().Cancelar();
+            Conectada().Cancelar();
             File.WriteAllText(Registro, "");
+        }
+
+        /// <summary>Another instance on the printer, connected as the service connects its own.</summary>
+        static HasarImpresoraFiscalRG3561 Conectada()
+        {
+            var impresora = new HasarImpresoraFiscalRG3561();
+            impresora.conectar("127.0.0.1");
+            return impresora;
         }
 
         static string Log()
@@ -169,7 +177,7 @@ namespace Tests
             Assert.Contains("NUMERONCF&gt;1&lt;", Comando("<cmdName>NUMERACION</cmdName><tipoComprobante>NC</tipoComprobante><letra>M</letra>"));
             string debitoB = Comando("<cmdName>NUMERACION</cmdName><tipoComprobante>ND</tipoComprobante><letra>B</letra>");
             Assert.Contains("NUMERONDBA&gt;1&lt;/NUMERONDBA&gt;&lt;NUMERONDB&gt;1&lt;", debitoB);
-            long noFiscal = new HasarImpresoraFiscalRG3561().ConsultarEstado(HasarImpresoraFiscalRG3561.TiposComprobante.DOC_NO_FISCAL).getNumeroUltimoComprobante();
+            long noFiscal = Conectada().ConsultarEstado(HasarImpresoraFiscalRG3561.TiposComprobante.DOC_NO_FISCAL).getNumeroUltimoComprobante();
             Assert.Contains("NUMERODOCNF&gt;" + (noFiscal + 1) + "&lt;", Comando("<cmdName>NUMERACION</cmdName><tipoComprobante>XX</tipoComprobante><letra>B</letra>"));
             Assert.Equal(new[] { "conectar", "ConsultarEstado" }, Llamadas().Take(2));
             Assert.Contains("ConsultarEstado(FACTURA_A)", Log());
@@ -203,11 +211,20 @@ namespace Tests
             Assert.Equal(Respuesta("<response>OK: Ping</response><result>success</result>"), Comando("<cmdName>PING</cmdName>"));
 
             // A document left open on the printer: opening another is refused and the open one is cancelled.
-            new HasarImpresoraFiscalRG3561().AbrirDocumento(HasarImpresoraFiscalRG3561.TiposComprobante.DOC_NO_FISCAL);
+            Conectada().AbrirDocumento(HasarImpresoraFiscalRG3561.TiposComprobante.DOC_NO_FISCAL);
             File.WriteAllText(Registro, "");
             Assert.Equal(Respuesta(Error), Comando(Comprobante(Cabecera("F", "B"), Item("Uno", "1", "121"))));
             Assert.Equal(new[] { "conectar", "CargarDatosCliente", "AbrirDocumento", "Cancelar" }, Llamadas());
             Assert.Equal(Respuesta(Ok), Comando(Comprobante(Cabecera("F", "B"), Item("Uno", "1", "121"))));
+        }
+
+        [Fact]
+        public void SinIpNadaSeImprime()
+        {
+            File.WriteAllText(@"C:\TSSQL\InterfazDispositivo.ini", "IP=\nTipoFiscal=H\n");
+            Assert.Equal(Respuesta(Error), Comando(Comprobante(Cabecera("F", "B"), Item("Uno", "1", "121"), Item("x", "0", "0", "0", "121", "Efectivo"))));
+            Assert.Contains("conectar(\"\")", Log());
+            Assert.DoesNotContain("ImprimirItem", Log());
         }
 
         [Fact]

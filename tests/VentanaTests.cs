@@ -56,11 +56,13 @@ namespace Tests
         {
             using (var ventana = new Ventana("H"))
             {
-                Assert.Equal("", ventana.Clic("mtpInit", "mtileConectar"));
-                Assert.Equal("Conectado", ventana.Control<Label>("lblConexion").Text);
                 ventana.Control<TextBox>("mtxtboxIp").Text = "";
                 Assert.Contains("Error al conectar=Direccion IP invalida", ventana.Clic("mtpInit", "mtileConectar"));
                 Assert.Equal("Sin conexion", ventana.Control<Label>("lblConexion").Text);
+                Assert.Contains("Error al abrir Comprobante=No hay conexion con el controlador fiscal.", ventana.Clic("mtbCompTest", "mtileAbrirComp"));
+                ventana.Control<TextBox>("mtxtboxIp").Text = "127.0.0.1";
+                Assert.Equal("", ventana.Clic("mtpInit", "mtileConectar"));
+                Assert.Equal("Conectado", ventana.Control<Label>("lblConexion").Text);
             }
             using (var ventana = new Ventana("E"))
             {
@@ -76,6 +78,7 @@ namespace Tests
         {
             using (var ventana = new Ventana("H"))
             {
+                ventana.Clic("mtpInit", "mtileConectar");
                 Assert.Contains("Informe Nro=", ventana.Clic("mtpCierres", "mtileCierreZ"));
                 Assert.Contains("Error al Imprimir Item=No hay un comprobante abierto.", ventana.Clic("mtbCompTest", "mtileImprimirItem"));
                 Assert.Equal("", ventana.Clic("mtbCompTest", "mtileAbrirComp") + ventana.Clic("mtbCompTest", "mtileImprimirItem") + ventana.Clic("mtbCompTest", "mtileCerrarComp"));
@@ -98,6 +101,7 @@ namespace Tests
         {
             using (var ventana = new Ventana("H"))
             {
+                ventana.Clic("mtpInit", "mtileConectar");
                 string hoy = DateTime.Today.ToString("dd/MM/yyyy");
                 Assert.Contains("Fecha desde " + hoy + " hasta " + hoy + "=Emitido correctamente", ventana.Clic("mtpCierres", "mtileReportZNro"));
                 ventana.Control<RadioButton>("rBtnNumero").PerformClick();
@@ -118,6 +122,7 @@ namespace Tests
         {
             using (var ventana = new Ventana("H"))
             {
+                ventana.Clic("mtpInit", "mtileConectar");
                 Assert.Contains("Fecha: " + DateTime.Today.ToString("d") + " - Hora: ", ventana.Clic("mtpVarios", "mtileFechaHora"));
                 string diagnostico = ventana.Clic("mtpVarios", "mtileDiagnosticos");
                 Assert.Contains("Modo Entrenamiento=False; Estado Interno=NORMAL;", diagnostico);
@@ -134,6 +139,7 @@ namespace Tests
         {
             using (var ventana = new Ventana("H"))
             {
+                ventana.Clic("mtpInit", "mtileConectar");
                 ventana.Clic("mtpComZeus", "mtglNancyHost");
                 Assert.False(Responde());
                 ventana.Clic("mtpComZeus", "mtglNancyHost");

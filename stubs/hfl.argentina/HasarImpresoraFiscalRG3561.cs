@@ -1,8 +1,9 @@
 // Plain stand-in for the Hasar fiscal printer library (hfl.argentina), a device that is not here.
-// It never connects anywhere. Like a printer it keeps, for the process, whether a document is
-// open, each document type's last number and the figures sent since the last Z; it appends one
-// line for each call, with its arguments, to the file given to archivoRegistro, and throws
-// HasarException where a printer refuses.
+// It reaches no network: an instance counts as connected while its last conectar was given a
+// well-formed IPv4 address, and otherwise refuses every other call. Like a printer it keeps, for
+// the process, whether a document is open, each document type's last number and the figures sent
+// since the last Z; it appends one line for each call, with its arguments, to the file given to
+// archivoRegistro, and throws HasarException where a printer refuses.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -147,6 +148,7 @@ namespace hfl.argentina
         private static InformeJornada jornada = new InformeJornada();
         private static long ultimoZ, ultimoX;
         private string registro;
+        private bool conectado;
 
         public void archivoRegistro(string archivo)
         {
@@ -156,11 +158,13 @@ namespace hfl.argentina
         public void conectar(string ip)
         {
             Registrar("conectar", ip);
+            conectado = false;
             IPAddress direccion;
             if (ip == null || ip.Split('.').Length != 4 || !IPAddress.TryParse(ip, out direccion))
             {
                 throw new HasarException("Direccion IP invalida: '" + ip + "'");
             }
+            conectado = true;
         }
 
         public void CargarDatosCliente(string nombre, string documento, TiposDeResponsabilidadesCliente responsabilidad, TiposDeDocumentoCliente tipoDocumento, string domicilio1, string domicilio2, string domicilio3, string domicilio4)
@@ -356,6 +360,11 @@ namespace hfl.argentina
                 // An enum value with several names is written with its shortest one.
                 var texto = argumentos.Select(a => a is string ? "\"" + a + "\"" : a is Enum ? Enum.GetNames(a.GetType()).Where(n => Enum.Parse(a.GetType(), n).Equals(a)).OrderBy(n => n.Length).First() : Convert.ToString(a, CultureInfo.InvariantCulture));
                 File.AppendAllText(registro, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + metodo + "(" + string.Join(", ", texto) + ")" + Environment.NewLine);
+            }
+            // Every call but conectar talks to the printer, which cannot answer before a connection.
+            if (!conectado && metodo != "conectar")
+            {
+                throw new HasarException("No hay conexion con el controlador fiscal.");
             }
         }
     }
