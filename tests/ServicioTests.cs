@@ -1,3 +1,4 @@
+using System.IO;
 using System.Net;
 using Xunit;
 
@@ -23,6 +24,15 @@ namespace Tests
         public void PingRespondeOk()
         {
             Assert.Equal(Servicio.Respuesta("<response>OK: Ping</response><result>success</result>"), Servicio.Comando("<cmdName>PING</cmdName>"));
+        }
+
+        [Fact]
+        public void SinIniRespondeError()
+        {
+            File.Delete(Path.Combine("C:", "TSSQL", "InterfazDispositivo.ini"));
+            string respuesta = Servicio.Comando("<cmdName>PING</cmdName>");
+            Servicio.Ini("H");
+            Assert.Equal(Servicio.Respuesta(Servicio.ErrorEnvio), respuesta);
         }
 
         [Fact]

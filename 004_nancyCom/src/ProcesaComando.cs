@@ -43,6 +43,7 @@ namespace nancyCom
             catch (Exception ex)
             {
                 Console.WriteLine("Error: {0}", ex.Message.ToString());
+                cmd = "<com.midetia.zeus.web.ui.vaadin.dto.FiscalCmdDTO><response>error al enviar comando.</response><result>error</result><timeout>10000</timeout></com.midetia.zeus.web.ui.vaadin.dto.FiscalCmdDTO>";
             }
 
             return cmd;

@@ -9,6 +9,9 @@ namespace nancyCom
 {
     public class nancyModule : NancyModule
     {
+        // Los pedidos comparten C:\TSSQL\CFiscal_request.xml y la impresora: se procesan de a uno.
+        private static readonly object comandoEnCurso = new object();
+
         public nancyModule() : base()
         {
             Post["/InterfazDispositivos"] = _ =>
@@ -26,7 +29,10 @@ namespace nancyCom
                 WriteLogFile.WriteLog("mensajeLog.log", "----------------");
                 ProcesaComando procesarComando = new ProcesaComando();
                 string resultado = "";
-                resultado = procesarComando.escuchaComando(data.ToUpper());
+                lock (comandoEnCurso)
+                {
+                    resultado = procesarComando.escuchaComando(data.ToUpper());
+                }
                 
                 Console.WriteLine(resultado);
 
