@@ -81,14 +81,14 @@ namespace Tests
             Assert.Equal(Respuesta(Ok), Comando(Comprobante(Cabecera("F", "A", "20123456789", "I"), items)));
             string log = Log();
             Assert.Contains("ImprimirItem(" + Texto("UNO") + ", 1, 121, GRAVADO, 21, MONTO_FINAL, IMP_EN_MONTO, 0, DISPLAY_NORMAL, AJUSTAR_IVA, \"1\")", log);
-            Assert.Contains("ImprimirOtrosTributos(Imp_Internos, \"PERCEPCION IVA\", 231.5, 15)", log);
+            Assert.Contains("ImprimirOtrosTributos(PERCEPCION_IVA, \"PERCEPCION IVA\", 231.5, 15)", log);
             Assert.Contains("ImprimirOtrosTributos(TMP_TMV_TMA_TMT, \"PERC TEM\", 231.5, 2)", log);
             Assert.Contains("ImprimirOtrosTributos(TMP_TMV_TMA_TMT, \"PERC PYP\", 231.5, 1)", log);
             Assert.DoesNotContain("SIN IMPORTE", log);
 
             File.WriteAllText(Registro, "");
             Assert.Equal(Respuesta(Ok), Comando(Comprobante(Cabecera("F", "B"), items)));
-            Assert.Contains("ImprimirOtrosTributos(Imp_Internos, \"PERCEPCION IVA\", 200, 15)", Log());
+            Assert.Contains("ImprimirOtrosTributos(PERCEPCION_IVA, \"PERCEPCION IVA\", 200, 15)", Log());
         }
 
         [Fact]
@@ -103,10 +103,11 @@ namespace Tests
             Assert.Contains("AbrirDocumento(TIQUE_FACTURA_A)", log);
             Assert.Contains("AJUSTAR_IVA", log);
 
-            // Letter C has no id under TF: nothing is opened, and the items are refused one by one.
+            // Letter C has no id under TF: nothing is opened or printed, and the reply is the error.
             File.WriteAllText(Registro, "");
-            Comando(Comprobante(Cabecera("F", "C"), Item("Uno", "1", "100")));
+            Assert.Equal(Respuesta(ErrorEnvio), Comando(Comprobante(Cabecera("F", "C"), Item("Uno", "1", "100"))));
             Assert.DoesNotContain("AbrirDocumento", Log());
+            Assert.DoesNotContain("ImprimirItem", Log());
         }
 
         [Fact]
@@ -171,16 +172,20 @@ namespace Tests
         [Fact]
         public void NumeracionLlenaSoloElCampoPedido()
         {
+            // The ticket and debit-note counters are those of the documents the tickets open.
             string ticketA = Comando("<cmdName>NUMERACION</cmdName><tipoComprobante>TK</tipoComprobante><letra>A</letra>");
-            Assert.Contains("NUMEROTICKETA&gt;1&lt;", ticketA);
+            long numero = long.Parse(Regex.Match(ticketA, "NUMEROTICKETA&gt;(\\d+)").Groups[1].Value);
             Assert.Contains("NUMEROTICKETB&gt;0&lt;", ticketA);
+            Comando(Comprobante(Cabecera("F", "A", "20123456789", "I"), Item("Uno", "1", "100")));
+            Assert.Contains("NUMEROTICKETA&gt;" + (numero + 1) + "&lt;", Comando("<cmdName>NUMERACION</cmdName><tipoComprobante>TK</tipoComprobante><letra>A</letra>"));
+            File.WriteAllText(Registro, "");
             Assert.Contains("NUMERONCF&gt;1&lt;", Comando("<cmdName>NUMERACION</cmdName><tipoComprobante>NC</tipoComprobante><letra>M</letra>"));
             string debitoB = Comando("<cmdName>NUMERACION</cmdName><tipoComprobante>ND</tipoComprobante><letra>B</letra>");
             Assert.Contains("NUMERONDBA&gt;1&lt;/NUMERONDBA&gt;&lt;NUMERONDB&gt;1&lt;", debitoB);
             long noFiscal = Conectada().ConsultarEstado(HasarImpresoraFiscalRG3561.TiposComprobante.DOC_NO_FISCAL).getNumeroUltimoComprobante();
             Assert.Contains("NUMERODOCNF&gt;" + (noFiscal + 1) + "&lt;", Comando("<cmdName>NUMERACION</cmdName><tipoComprobante>XX</tipoComprobante><letra>B</letra>"));
             Assert.Equal(new[] { "conectar", "ConsultarEstado" }, Llamadas().Take(2));
-            Assert.Contains("ConsultarEstado(FACTURA_A)", Log());
+            Assert.Contains("ConsultarEstado(TIQUE_NOTA_DEBITO_B)", Log());
         }
 
         [Fact]
@@ -216,6 +221,11 @@ namespace Tests
             Assert.Equal(Respuesta(Error), Comando(Comprobante(Cabecera("F", "B"), Item("Uno", "1", "121"))));
             Assert.Equal(new[] { "conectar", "CargarDatosCliente", "AbrirDocumento", "Cancelar" }, Llamadas());
             Assert.Equal(Respuesta(Ok), Comando(Comprobante(Cabecera("F", "B"), Item("Uno", "1", "121"))));
+
+            // An item the printer refuses cancels the ticket instead of closing it.
+            File.WriteAllText(Registro, "");
+            Assert.Equal(Respuesta(Error), Comando(Comprobante(Cabecera("F", "B"), Item("Uno", "0", "121"), Item("x", "0", "0", "0", "121", "Efectivo"))));
+            Assert.Equal(new[] { "conectar", "CargarDatosCliente", "AbrirDocumento", "ImprimirItem", "Cancelar" }, Llamadas());
         }
 
         [Fact]

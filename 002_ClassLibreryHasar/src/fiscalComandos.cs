@@ -71,6 +71,7 @@ namespace ClassLibreryHasar
             }
             catch (HasarException e) {
                 Console.Out.WriteLine(e.getMessage());
+                throw;
             }
         }
 
@@ -126,6 +127,7 @@ namespace ClassLibreryHasar
             catch (HasarException e)
             {
                 Console.Out.WriteLine(e.getMessage());
+                throw;
             }
         }
 
@@ -138,14 +140,15 @@ namespace ClassLibreryHasar
             catch (HasarException e)
             {
                 Console.Out.WriteLine(e.getMessage());
+                throw;
             }
         }
 
         public void abrirComprobanteFiscales(string tipoComp, string letra)
         {
             short comp = tipoDeComprobante(tipoComp, letra);
-            // Nothing is sent to the printer when the id is 0. The following item commands then
-            // run with no document open.
+            // Nothing is sent to the printer when the id is 0, and the command ends in error before
+            // any item is sent.
             if (comp != 0)
             {
                 // The short id is cast straight to the library enum, so the values in
@@ -155,7 +158,7 @@ namespace ClassLibreryHasar
             }
             else
             {
-                Console.Out.WriteLine("Error al abrir comprobante. No se pudo determinar el Id.");
+                throw new Exception("Error al abrir comprobante. No se pudo determinar el Id.");
             }
         }
 
@@ -220,6 +223,7 @@ namespace ClassLibreryHasar
             catch (HasarException e)
             {
                 Console.Out.WriteLine(e.getMessage());
+                throw;
             }
         }
 
@@ -269,6 +273,7 @@ namespace ClassLibreryHasar
             catch (HasarException e)
             {
                 Console.Out.WriteLine(e.getMessage());
+                throw;
             }
         }
 
@@ -283,7 +288,7 @@ namespace ClassLibreryHasar
                         tipoTributo = HasarImpresoraFiscalRG3561.TiposTributos.IIBB;
                         break;
                     case "PI":
-                        tipoTributo = HasarImpresoraFiscalRG3561.TiposTributos.Imp_Internos;
+                        tipoTributo = HasarImpresoraFiscalRG3561.TiposTributos.PERCEPCION_IVA;
                         break;
                     // TT and PP map to the same tribute type.
                     case "TT":
@@ -301,6 +306,7 @@ namespace ClassLibreryHasar
             catch (HasarException e)
             {
                 Console.Out.WriteLine(e.getMessage());
+                throw;
             }
         }
 
@@ -317,6 +323,7 @@ namespace ClassLibreryHasar
             catch (HasarException e)
             {
                 Console.Out.WriteLine(e.getMessage());
+                throw;
             }
         }
 
@@ -334,6 +341,7 @@ namespace ClassLibreryHasar
             catch (HasarException e)
             {
                 Console.Out.WriteLine(e.getMessage());
+                throw;
             }
         }
 
@@ -364,6 +372,7 @@ namespace ClassLibreryHasar
             catch (HasarException e)
             {
                 Console.WriteLine(e.getMessage());
+                throw;
             }
         }
 
@@ -385,15 +394,15 @@ namespace ClassLibreryHasar
                     switch (letraComprobante)
                     {
                         case "A":
-                            estado = _p.ConsultarEstado(HasarImpresoraFiscalRG3561.TiposComprobante.FACTURA_A);
+                            estado = _p.ConsultarEstado(HasarImpresoraFiscalRG3561.TiposComprobante.TIQUE_FACTURA_A);
                             res.NumeroTicketA = estado.getNumeroUltimoComprobante() + 1;
                             break;
                         case "B":
-                            estado = _p.ConsultarEstado(HasarImpresoraFiscalRG3561.TiposComprobante.FACTURA_B);
+                            estado = _p.ConsultarEstado(HasarImpresoraFiscalRG3561.TiposComprobante.TIQUE_FACTURA_B);
                             res.NumeroTicketB = estado.getNumeroUltimoComprobante() + 1;
                             break;
                         case "C":
-                            estado = _p.ConsultarEstado(HasarImpresoraFiscalRG3561.TiposComprobante.FACTURA_C);
+                            estado = _p.ConsultarEstado(HasarImpresoraFiscalRG3561.TiposComprobante.TIQUE_FACTURA_C);
                             res.NumeroTicketC = estado.getNumeroUltimoComprobante() + 1;
                             break;
                     }
@@ -423,11 +432,11 @@ namespace ClassLibreryHasar
                     switch (letraComprobante)
                     {
                         case "A":
-                            estado = _p.ConsultarEstado(HasarImpresoraFiscalRG3561.TiposComprobante.NOTA_DEBITO_A);
+                            estado = _p.ConsultarEstado(HasarImpresoraFiscalRG3561.TiposComprobante.TIQUE_NOTA_DEBITO_A);
                             res.NumeroNDA = estado.getNumeroUltimoComprobante() + 1;
                             break;
                         case "B":
-                            estado = _p.ConsultarEstado(HasarImpresoraFiscalRG3561.TiposComprobante.NOTA_DEBITO_B);
+                            estado = _p.ConsultarEstado(HasarImpresoraFiscalRG3561.TiposComprobante.TIQUE_NOTA_DEBITO_B);
                             res.NumeroNDB = estado.getNumeroUltimoComprobante() + 1;
                             // The same next number is written to both NDB fields.
                             res.NumeroNDBA = estado.getNumeroUltimoComprobante() + 1;

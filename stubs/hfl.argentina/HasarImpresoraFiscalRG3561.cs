@@ -49,7 +49,7 @@ namespace hfl.argentina
         /// <summary>AJUSTAR_IVA takes the price as net of VAT; the others take it with VAT.</summary>
         public enum ModosDePrecio { AJUSTAR_NETO, AJUSTAR_IVA, IMPRESORA_FISCAL_RG3561_PRECIO_FINAL_CON_IVA }
         public enum ModosDePago { CERRAR_PAGO }
-        public enum TiposTributos { IIBB, Imp_Internos, TMP_TMV_TMA_TMT, OTRO_PERCEPCION }
+        public enum TiposTributos { IIBB, Imp_Internos, PERCEPCION_IVA, TMP_TMV_TMA_TMT, OTRO_PERCEPCION }
         public enum TiposDeAjustes { BONIFICACION, RECARGO }
         public enum TipoReporte { REPORTE_Z, REPORTE_X, IMPRESORA_FISCAL_RG3561_REPORTE_Z = REPORTE_Z, IMPRESORA_FISCAL_RG3561_REPORTE_X = REPORTE_X }
         public enum TipoReporteAuditoria { IMPRESORA_FISCAL_RG3561_REPORTE_INDIVIDUAL, IMPRESORA_FISCAL_RG3561_REPORTE_EN_ARCHIVO }
@@ -200,6 +200,10 @@ namespace hfl.argentina
         {
             Registrar("ImprimirItem", descripcion, cantidad, monto, condicion, iva, modoMonto, modoImpuestos, impuestosInternos, display, modoPrecio, codigo);
             ComprobanteAbierto();
+            if (cantidad <= 0)
+            {
+                throw new HasarException("Cantidad invalida: " + cantidad);
+            }
             double total = cantidad * monto;
             if (modoPrecio == ModosDePrecio.AJUSTAR_IVA)
             {
