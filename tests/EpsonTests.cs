@@ -162,6 +162,19 @@ namespace Tests
         {
             DateTime fecha = new ClassLibraryEpson.fiscalComandos(9600, "0").ConsultarFechayHoraFiscal();
             Assert.InRange((DateTime.Now - fecha).TotalSeconds, -1, 5);
+
+            // The printer answers day first, also on a machine whose culture puts the month first.
+            var cultura = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            try
+            {
+                fecha = new ClassLibraryEpson.fiscalComandos(9600, "0").ConsultarFechayHoraFiscal();
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = cultura;
+            }
+            Assert.InRange((DateTime.Now - fecha).TotalSeconds, -1, 5);
         }
     }
 }

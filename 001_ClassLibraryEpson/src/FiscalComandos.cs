@@ -677,9 +677,8 @@ namespace ClassLibraryEpson
                 // below rethrows.
                 string fechaYHora = fyh.Substring(0,2) +"/"+ fyh.Substring(2,2) +"/20"+ fyh.Substring(4,2) +" "+
                     fyh.Substring(7,2) +":"+ fyh.Substring(9,2) +":"+ fyh.Substring(11,2);
-                // TryParse uses the current culture, so whether the first pair is read as the day
-                // or the month depends on the machine's regional settings.
-                if (!DateTime.TryParse(fechaYHora, out fecha))
+                // The first pair is always the day, whatever the machine's regional settings.
+                if (!DateTime.TryParseExact(fechaYHora, "dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out fecha))
                 {
                     throw new Exception("No fue posible convertir la fecha y hora enviada por la fiscal");
                 }

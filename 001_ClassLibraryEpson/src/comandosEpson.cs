@@ -213,6 +213,11 @@ namespace ClassLibraryEpson
                 _retorno = Desconectar();
                 _retorno = Conectar();
             }
+            if (_retorno != 0)
+            {
+                Desconectar();
+                _retorno = Conectar();
+            }
             //Si la conexion retorna error lo informa y termina.
             if (_retorno != 0)
             {
@@ -296,10 +301,9 @@ namespace ClassLibraryEpson
         public void cargarDatosCliente(string nombre_o_razon_social1, string nombre_o_razon_social2, string domicilio1, string domicilio2, string domicilio3, int id_tipo_documento, string numero_documento, int id_responsabilidad_iva)
         {
             grabarLog("Intenta cargar cliente");
-            conectar();
             // Every text argument is dereferenced with ToString for the log. A null name, address
             // or document number throws NullReferenceException before anything reaches the
-            // printer, while the connection opened above is left open.
+            // printer, and before the connection is opened.
             grabarLog(" Cliente cargado: \n" +
                 "    Nombre 1: " + nombre_o_razon_social1.ToString() + " \n" +
                 "    Nombre 2 : " + nombre_o_razon_social2.ToString() + " \n" +
@@ -309,6 +313,7 @@ namespace ClassLibraryEpson
                 "    Tipo de documento (ID): " + id_tipo_documento.ToString() + " \n" +
                 "    Numero de documento: " + numero_documento.ToString() + " \n" +
                 "    Responsabilidad ante el IVA (ID): " + id_responsabilidad_iva.ToString() + ".");
+            conectar();
             int retorno = CargarDatosCliente(nombre_o_razon_social1, nombre_o_razon_social2, domicilio1, domicilio2, domicilio3, id_tipo_documento, numero_documento, id_responsabilidad_iva);
             desconectar();
 
@@ -414,7 +419,6 @@ namespace ClassLibraryEpson
         /// <param name="codigo_unidad_medida">Cod Medida</param>
         public void imprimirItemFiscal(int id_modificador, string descripcion, string cantidad, string precio, int id_tasa_iva, int ii_id, string ii_valor, int id_codigo, string codigo, string codigo_unidad_matrix, int codigo_unidad_medida)
         {
-            conectar();
             grabarLog("Intenta cargar item al comprobante.");
             // Quantity, price and ii_valor are sent as text with a dot as the decimal mark. For
             // example, "2,5" becomes "2.5". Other arguments reach the driver unchanged.
@@ -422,7 +426,7 @@ namespace ClassLibraryEpson
             precio = formatNumberString(precio);
             ii_valor = formatNumberString(ii_valor);
             // Every string argument here must be non-null, because each one is logged with
-            // ToString.
+            // ToString. A null one throws before the connection is opened.
             grabarLog(" Item cargado: \n" +
             "   id_modificador: " + id_modificador.ToString() + " \n" +
             "    descripcion: " + descripcion.ToString() + " \n" +
@@ -436,6 +440,7 @@ namespace ClassLibraryEpson
             "    codigo_unidad_matrix: " + codigo_unidad_matrix.ToString() + " \n" +
             "    codigo_unidad_medida: " + codigo_unidad_medida.ToString() + ".");
 
+            conectar();
             int retorno = ImprimirItem(id_modificador, descripcion, cantidad, precio, id_tasa_iva, ii_id, ii_valor, id_codigo, codigo, codigo_unidad_matrix, codigo_unidad_medida);
             desconectar();
 
@@ -541,7 +546,6 @@ namespace ClassLibraryEpson
             int retorno;
             string dsc_error;
             string monto = "";
-            conectar();
             grabarLog("Se intenta imprimir medio de pago.");
             // Converting double to decimal throws OverflowException for NaN, infinity or values
             // beyond the decimal range. Decimal ToString uses the current culture and adds no
@@ -554,6 +558,7 @@ namespace ClassLibraryEpson
             // Modifier, payment-form code and instalment count are fixed here. Only the amount and
             // description vary between calls. The coupon and extra description fields are sent
             // empty.
+            conectar();
             retorno = CargarPago(200, 99, 0, monto, "", descripcion, "", "");
             desconectar();
 
@@ -627,7 +632,6 @@ namespace ClassLibraryEpson
             // The amount is formatted before conectar. An overflow in the decimal conversion
             // therefore throws without touching the printer.
             string monto = formatNumberString(((decimal)total).ToString());
-            conectar();
             grabarLog("Se intenta cargar Percepciones.");
             grabarLog(" Percepcion cargada: \n" +
                     "    Descripcion: " + descripcion.ToString() + " \n" +
@@ -636,6 +640,7 @@ namespace ClassLibraryEpson
            
             // The caller's tipo is passed through as the other-taxes code without any check. The
             // VAT rate id is fixed at 0.
+            conectar();
             retorno = CargarOtrosTributos(tipo, descripcion, monto, 0);
             desconectar();
 
