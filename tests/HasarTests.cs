@@ -43,7 +43,7 @@ namespace Tests
 
         static string Texto(string texto)
         {
-            return "\"" + texto + new string(' ', 100) + "\"";
+            return "\"" + texto.PadRight(100) + "\"";
         }
 
         [Fact]

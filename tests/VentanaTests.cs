@@ -67,6 +67,7 @@ namespace Tests
             using (var ventana = new Ventana("E"))
             {
                 Assert.Equal("Conectar por USB", ventana.Control<Control>("mtileConectar").Text);
+                Assert.Equal("IP=127.0.0.1\r\nTipoFiscal=E", File.ReadAllText(@"C:\TSSQL\InterfazDispositivo.ini"));
                 Assert.False(ventana.Control<TextBox>("mtxtboxIp").Visible);
                 ventana.Clic("mtpInit", "mtileConectar");
                 Assert.Equal("Conectado", ventana.Control<Label>("lblConexion").Text);
@@ -113,6 +114,8 @@ namespace Tests
                 ventana.Control<TextBox>("txtBoxHstNro").Text = "5";
                 Assert.Contains("Numero desde 3 hasta 5=Emitido correctamente", ventana.Clic("mtpCierres", "mtileReportZNro"));
                 desde.Text = "6";
+                Assert.Contains("Error al emitir cierre Z por Numero=", ventana.Clic("mtpCierres", "mtileReportZNro"));
+                desde.Text = "";
                 Assert.Contains("Error al emitir cierre Z por Numero=", ventana.Clic("mtpCierres", "mtileReportZNro"));
             }
         }

@@ -978,8 +978,8 @@ namespace ClassLibreryHasar
 
         /// <summary>
         /// Shapes text for the printer. "%24" is turned back into "$". Blank text becomes "item".
-        /// Text of largo characters or more is cut to largo. Shorter text gets largo spaces
-        /// appended, so "abc" with 100 becomes 103 characters long.
+        /// Text of largo characters or more is cut to largo. Shorter text is padded with spaces
+        /// to largo, so "abc" with 100 becomes 100 characters long.
         /// </summary>
         private string cTextoFiscal(string cadena, int largo)
         {
@@ -988,7 +988,7 @@ namespace ClassLibreryHasar
             if (cadena.Trim() == "")
             {
                 res = "item";
-                for (uint i = 0; i < largo; i++)
+                for (int i = res.Length; i < largo; i++)
                 {
                     res += " ";
                 }
@@ -1002,7 +1002,7 @@ namespace ClassLibreryHasar
                 else
                 {
                     res = cadena;
-                    for (uint i = 0; i < largo; i++)
+                    for (int i = res.Length; i < largo; i++)
                     {
                         res += " ";
                     }

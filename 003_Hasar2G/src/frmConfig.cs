@@ -654,9 +654,9 @@ namespace Hasar2G
         }
 
         /// <summary>
-        /// Truncates text of at least largo characters to exactly largo. Shorter text gets largo
-        /// spaces appended rather than being padded up to largo. With largo 50, "abc" becomes 53
-        /// characters, and blank input becomes "item" plus 50 spaces, 54 characters.
+        /// Truncates text of at least largo characters to exactly largo. Shorter text is padded
+        /// with spaces up to largo. With largo 50, "abc" becomes 50 characters, and blank input
+        /// becomes "item" plus 46 spaces.
         /// </summary>
         private string cTextoFiscal(string cadena, int largo)
         {
@@ -664,7 +664,7 @@ namespace Hasar2G
             if (cadena.Trim().Equals(""))
             {
                 resultado = "item";
-                for (uint i = 0; i < largo; i++)
+                for (int i = resultado.Length; i < largo; i++)
                 {
                     resultado += " ";
                 }
@@ -679,7 +679,7 @@ namespace Hasar2G
                 else
                 {
                     resultado = cadena;
-                    for (uint j = 0; j < largo; j++)
+                    for (int j = resultado.Length; j < largo; j++)
                     {
                         resultado += " ";
                     }
@@ -764,8 +764,15 @@ namespace Hasar2G
             if (rBtnNumero.Checked)
             {
                 // Convert.ToInt16 throws on empty text or on values outside -32768..32767. That
-                // happens here, before cierreZxNro and outside its try block.
-                results = cierreZxNro(Convert.ToInt16(txtBoxDsdNro.Text), Convert.ToInt16(txtBoxHstNro.Text), chkBoxGlobal.Checked);
+                // happens here, before cierreZxNro, and is shown as the report's error.
+                try
+                {
+                    results = cierreZxNro(Convert.ToInt16(txtBoxDsdNro.Text), Convert.ToInt16(txtBoxHstNro.Text), chkBoxGlobal.Checked);
+                }
+                catch (System.Exception ex)
+                {
+                    results.Add("Error al emitir cierre Z por Numero", ex.Message.ToString());
+                }
                 showResults("Cierre Z por Numero");
             }
             else
