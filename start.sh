@@ -6,11 +6,11 @@ cd "$(dirname "$0")"
 dotnet build -nologo -v q InterfazDispositivos.sln
 bash stubs/cert.sh
 mkdir -p "run/C:/TSSQL/backup-logs"
-[ -f "run/C:/TSSQL/InterfazDispositivo.ini" ] || cp 004_nancyCom/InterfazDispositivo.ini "run/C:/TSSQL/"
+[ -f "run/C:/TSSQL/InterfazDispositivo.ini" ] || cp nancyCom/InterfazDispositivo.ini "run/C:/TSSQL/"
 cd run
 export MONO_IOMAP=all LANG=es_AR.UTF-8
 if [ "$1" = window ]; then
-  exe=../003_Hasar2G/bin/Debug/net48/InterfazDispositivos.exe
+  exe=../Hasar2G/bin/Debug/net48/InterfazDispositivos.exe
   if [ -n "$DISPLAY" ]; then exec mono "$exe"; else exec xvfb-run -a mono "$exe"; fi
 fi
-exec mono ../004_nancyCom/bin/Debug/net48/nancyCom.exe
+exec mono ../nancyCom/bin/Debug/net48/nancyCom.exe
