@@ -940,21 +940,21 @@ namespace ClassLibraryEpson
 
         public int tiposDeCondicionesIVA(double iva)
         {
-            int IVA1;
+            int tipoIVA;
             // Exact comparisons on double: only 0, 10.5 and 21 map to specific codes, and any
             // other rate, such as 27, gives 0. A rate computed as 10.4999 would also give 0.
             if (iva == 0)
             {
-                IVA1 = 1; //NO GRAVADO
+                tipoIVA = 1; //NO GRAVADO
             }
             else if (iva == 10.5)
             {
-                IVA1 = 4; // 10.5
+                tipoIVA = 4; // 10.5
             }
             else if (iva == 21)
-            { IVA1 = 5; }// 21 
-            else IVA1 = 0; // el resto
-            return IVA1;
+            { tipoIVA = 5; }// 21 
+            else tipoIVA = 0; // el resto
+            return tipoIVA;
         }
 
         private string convertDtoToXML(FiscalesDTO.NumerosDTO num)
@@ -1011,7 +1011,7 @@ namespace ClassLibraryEpson
 
                 // FileMode.Append creates the file if it does not exist and writes at its end.
                 FileStream objFilestream = new FileStream(string.Format("{0}\\{1}", logDirectroy, strFileName), FileMode.Append, FileAccess.Write);
-                StreamWriter objStreamWriter = new StreamWriter((Stream)objFilestream);
+                StreamWriter objStreamWriter = new StreamWriter(objFilestream);
                 logMessage = formatMessage(strMessage);
                 objStreamWriter.WriteLine(logMessage);
                 objStreamWriter.Close();

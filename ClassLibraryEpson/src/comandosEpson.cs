@@ -488,18 +488,17 @@ namespace ClassLibraryEpson
             // Holds the driver's textual answer. It is parsed as an integer only after a zero
             // return code.
             StringBuilder numero = new StringBuilder(200);
-            int retorno;
-            int numeracion_comp = 0;
+            int numeracion_comp;
+            int retorno = 0;
             conectar();
             grabarLog("Intenta consultar la numeracion del tipo de comprobante: " + tipoComp.ToString());
-            // Despite its name, this variable holds the driver's return code, not the number. The
-            // number itself arrives in the buffer.
-            numeracion_comp = ConsultarNumeroComprobanteUltimo(tipoComp, numero, 200);
+            // The number itself arrives in the buffer.
+            retorno = ConsultarNumeroComprobanteUltimo(tipoComp, numero, 200);
             desconectar();
 
-            if (numeracion_comp != 0)
+            if (retorno != 0)
             {
-                string dsc_error = descripcionError(numeracion_comp);
+                string dsc_error = descripcionError(retorno);
                 grabarLog(" Error al consultar numeracion. Error: " + dsc_error);
                 throw new Exception("Error al Consultar numeracion: \n Mensaje: " + dsc_error);
             }
@@ -508,9 +507,9 @@ namespace ClassLibraryEpson
                 // Convert.ToInt32 throws FormatException if the buffer text is not an integer, and
                 // OverflowException if it is beyond Int32. On an empty buffer it throws
                 // FormatException. This happens after disconnect, so the port is already closed.
-                retorno = Convert.ToInt32(numero.ToString());
-                grabarLog(" Se consulta correctamente. Valor obtenido: " + retorno.ToString());
-                return retorno;
+                numeracion_comp = Convert.ToInt32(numero.ToString());
+                grabarLog(" Se consulta correctamente. Valor obtenido: " + numeracion_comp.ToString());
+                return numeracion_comp;
             }
         }
 
