@@ -67,7 +67,7 @@ namespace ClassLibreryHasar
         public void cerrarComprobanteFiscalH(short copias, string emailFactura)
         {
             try {
-                _p.CerrarDocumento((int)copias, emailFactura);
+                _p.CerrarDocumento(copias, emailFactura);
             }
             catch (HasarException e) {
                 Console.Out.WriteLine(e.getMessage());
@@ -151,9 +151,8 @@ namespace ClassLibreryHasar
             // any item is sent.
             if (comp != 0)
             {
-                // The short id is cast straight to the library enum, so the values in
-                // tipoDeComprobante must match that enum's values.
-                HasarImpresoraFiscalRG3561.RespuestaAbrirDocumento respAbrirComprobante = _p.AbrirDocumento((HasarImpresoraFiscalRG3561.TiposComprobante)((int)comp));
+                // tipoDeComprobante gives the library enum's value as a short.
+                HasarImpresoraFiscalRG3561.RespuestaAbrirDocumento respAbrirComprobante = _p.AbrirDocumento((HasarImpresoraFiscalRG3561.TiposComprobante)comp);
                 Console.Out.WriteLine("Comprobante: " + respAbrirComprobante.getNumeroComprobante());
             }
             else
@@ -247,7 +246,7 @@ namespace ClassLibreryHasar
         {
             try
             {
-                HasarImpresoraFiscalRG3561.RespuestaCerrarJornadaFiscal respCierre = _p.CerrarJornadaFiscal(HasarImpresoraFiscalRG3561.TipoReporte.REPORTE_X);
+                _p.CerrarJornadaFiscal(HasarImpresoraFiscalRG3561.TipoReporte.REPORTE_X);
                 return "<response>OK: CierreX</response><result>success</result>";
             }
             catch (HasarException e)
@@ -875,8 +874,7 @@ namespace ClassLibreryHasar
             }
             // The table is chosen by gTipoCompFiscal, not by the caller. Under "TF" only letters A
             // and B produce a nonzero id.
-            string strComprobanteFiscal = gTipoCompFiscal;
-            switch (strComprobanteFiscal)
+            switch (gTipoCompFiscal)
             {
                 case "FC":
                     switch (tipoComp)
@@ -885,10 +883,10 @@ namespace ClassLibreryHasar
                             switch (letra)
                             {
                                 case "A":
-                                    tdc = 1;
+                                    tdc = (short)HasarImpresoraFiscalRG3561.TiposComprobante.FACTURA_A;
                                     break;
                                 case "B":
-                                    tdc = 6;
+                                    tdc = (short)HasarImpresoraFiscalRG3561.TiposComprobante.FACTURA_B;
                                     break;
                             }
                             break;
@@ -896,10 +894,10 @@ namespace ClassLibreryHasar
                             switch (letra)
                             {
                                 case "A":
-                                    tdc = 3;
+                                    tdc = (short)HasarImpresoraFiscalRG3561.TiposComprobante.NOTA_CREDITO_A;
                                     break;
                                 case "B":
-                                    tdc = 8;
+                                    tdc = (short)HasarImpresoraFiscalRG3561.TiposComprobante.NOTA_CREDITO_B;
                                     break;
                             }
                             break;
@@ -907,10 +905,10 @@ namespace ClassLibreryHasar
                             switch (letra)
                             {
                                 case "A":
-                                    tdc = 2;
+                                    tdc = (short)HasarImpresoraFiscalRG3561.TiposComprobante.NOTA_DEBITO_A;
                                     break;
                                 case "B":
-                                    tdc = 7;
+                                    tdc = (short)HasarImpresoraFiscalRG3561.TiposComprobante.NOTA_DEBITO_B;
                                     break;
                             }
                             break;
@@ -922,10 +920,10 @@ namespace ClassLibreryHasar
                             switch (letra)
                             {
                                 case "A":
-                                    tdc = 81;
+                                    tdc = (short)HasarImpresoraFiscalRG3561.TiposComprobante.TIQUE_FACTURA_A;
                                     break;
                                 case "B":
-                                    tdc = 82;
+                                    tdc = (short)HasarImpresoraFiscalRG3561.TiposComprobante.TIQUE_FACTURA_B;
                                     break;
 
                             }
@@ -934,10 +932,10 @@ namespace ClassLibreryHasar
                             switch (letra)
                             {
                                 case "A":
-                                    tdc = 112;
+                                    tdc = (short)HasarImpresoraFiscalRG3561.TiposComprobante.TIQUE_NOTA_CREDITO_A;
                                     break;
                                 case "B":
-                                    tdc = 113;
+                                    tdc = (short)HasarImpresoraFiscalRG3561.TiposComprobante.TIQUE_NOTA_CREDITO_B;
                                     break;
                             }
                             break;
@@ -945,10 +943,10 @@ namespace ClassLibreryHasar
                             switch (letra)
                             {
                                 case "A":
-                                    tdc = 115;
+                                    tdc = (short)HasarImpresoraFiscalRG3561.TiposComprobante.TIQUE_NOTA_DEBITO_A;
                                     break;
                                 case "B":
-                                    tdc = 116;
+                                    tdc = (short)HasarImpresoraFiscalRG3561.TiposComprobante.TIQUE_NOTA_DEBITO_B;
                                     break;
                             }
                             break;
@@ -959,10 +957,10 @@ namespace ClassLibreryHasar
                 case "TQ":
                     switch (letra) {
                         case "B":
-                            tdc = 111;
+                            tdc = (short)HasarImpresoraFiscalRG3561.TiposComprobante.TIQUE_FACTURA_C;
                             break;
                         case "C":
-                            tdc = 111;
+                            tdc = (short)HasarImpresoraFiscalRG3561.TiposComprobante.TIQUE_FACTURA_C;
                             break;
                         default:
                             Console.Out.WriteLine("Sólo pueden emitirse tickets a Consumidores Finales.");
@@ -1018,11 +1016,11 @@ namespace ClassLibreryHasar
         /// </summary>
         private string convertDtoToXML(NumerosDTO num)
         {
-            string b = "";
-            b = "&lt;group&gt;&lt;data&gt;";
-            b = b + "&lt;NUMEROTICKETA&gt;" + (num.NumeroTicketA).ToString() + "&lt;/NUMEROTICKETA&gt;" + "&lt;NUMEROTICKETB&gt;" + (num.NumeroTicketB).ToString() + "&lt;/NUMEROTICKETB&gt;" + "&lt;NUMEROTICKETC&gt;" + (num.NumeroTicketC).ToString() + "&lt;/NUMEROTICKETC&gt;" + "&lt;NUMERONCA&gt;" + (num.NumeroNCA).ToString() + "&lt;/NUMERONCA&gt;" + "&lt;NUMERONCB&gt;" + (num.NumeroNCB).ToString() + "&lt;/NUMERONCB&gt;" + "&lt;NUMERONCC&gt;" + (num.NumeroNCC).ToString() + "&lt;/NUMERONCC&gt;" + "&lt;NUMERONCF&gt;" + (num.NumeroNCF).ToString() + "&lt;/NUMERONCF&gt;" + "&lt;NUMERONDA&gt;" + (num.NumeroNDA).ToString() + "&lt;/NUMERONDA&gt;" + "&lt;NUMERONDBA&gt;" + (num.NumeroNDBA).ToString() + "&lt;/NUMERONDBA&gt;"+ "&lt;NUMERONDB&gt;" + (num.NumeroNDB).ToString()+ "&lt;/NUMERONDB&gt;" + "&lt;NUMEROREMITO&gt;" + (num.NumeroRemito).ToString() + "&lt;/NUMEROREMITO&gt;"+ "&lt;NUMERODOCNF&gt;" + (num.NumeroDocNF).ToString() + "&lt;/NUMERODOCNF&gt;";
-            b += "&lt;/data&gt;&lt;/group&gt;";
-            return b;
+            string xml = "";
+            xml = "&lt;group&gt;&lt;data&gt;";
+            xml = xml + "&lt;NUMEROTICKETA&gt;" + num.NumeroTicketA.ToString() + "&lt;/NUMEROTICKETA&gt;" + "&lt;NUMEROTICKETB&gt;" + num.NumeroTicketB.ToString() + "&lt;/NUMEROTICKETB&gt;" + "&lt;NUMEROTICKETC&gt;" + num.NumeroTicketC.ToString() + "&lt;/NUMEROTICKETC&gt;" + "&lt;NUMERONCA&gt;" + num.NumeroNCA.ToString() + "&lt;/NUMERONCA&gt;" + "&lt;NUMERONCB&gt;" + num.NumeroNCB.ToString() + "&lt;/NUMERONCB&gt;" + "&lt;NUMERONCC&gt;" + num.NumeroNCC.ToString() + "&lt;/NUMERONCC&gt;" + "&lt;NUMERONCF&gt;" + num.NumeroNCF.ToString() + "&lt;/NUMERONCF&gt;" + "&lt;NUMERONDA&gt;" + num.NumeroNDA.ToString() + "&lt;/NUMERONDA&gt;" + "&lt;NUMERONDBA&gt;" + num.NumeroNDBA.ToString() + "&lt;/NUMERONDBA&gt;"+ "&lt;NUMERONDB&gt;" + num.NumeroNDB.ToString()+ "&lt;/NUMERONDB&gt;" + "&lt;NUMEROREMITO&gt;" + num.NumeroRemito.ToString() + "&lt;/NUMEROREMITO&gt;"+ "&lt;NUMERODOCNF&gt;" + num.NumeroDocNF.ToString() + "&lt;/NUMERODOCNF&gt;";
+            xml += "&lt;/data&gt;&lt;/group&gt;";
+            return xml;
         }
         
         /// <summary>
@@ -1031,8 +1029,8 @@ namespace ClassLibreryHasar
         /// </summary>
         private void leeParametrosIni()
         {
-            string[] a = File.ReadAllLines("C:\\TSSQL\\InterfazDispositivo.ini");
-            foreach (string s in a)
+            string[] lines = File.ReadAllLines("C:\\TSSQL\\InterfazDispositivo.ini");
+            foreach (string s in lines)
             {
                 if (s.IndexOf("IP=") >= 0)
                 {
