@@ -188,13 +188,13 @@ namespace Hasar2G
             // Forces a full reload, so the page shows the service's current state and not a cached
             // copy.
             wbrResult.Refresh(WebBrowserRefreshOption.Completely);
-            wbrResult.Url = ((new Uri("https://127.0.0.1:8998/")));
+            wbrResult.Url = new Uri("https://127.0.0.1:8998/");
         }
 
         private void mtileVersionNancy_Click(object sender, EventArgs e)
         {
             wbrResult.Refresh(WebBrowserRefreshOption.Completely);
-            wbrResult.Url = ((new Uri("https://127.0.0.1:8998/Version/")));
+            wbrResult.Url = new Uri("https://127.0.0.1:8998/Version/");
         }
 
         private void mtglNancyHost_Click(object sender, EventArgs e)
@@ -294,10 +294,10 @@ namespace Hasar2G
                 }
                 else
                 {
-                    short ticket = 0;
-                    String cola = "";
-                    // Zero copies and an empty footer text are passed to CerrarDocumento.
-                    p.CerrarDocumento(ticket, cola);
+                    short copias = 0;
+                    String emailFactura = "";
+                    // Zero copies and an empty e-mail address are passed to CerrarDocumento.
+                    p.CerrarDocumento(copias, emailFactura);
                 }
             }
             catch (hfl.argentina.HasarException ex)
@@ -354,7 +354,7 @@ namespace Hasar2G
                 {
                     // A result of 0 from tipoDeComprobante is cast to TiposComprobante and passed
                     // on as is.
-                    HasarImpresoraFiscalRG3561.RespuestaAbrirDocumento res = p.AbrirDocumento((HasarImpresoraFiscalRG3561.TiposComprobante)comprobante);
+                    p.AbrirDocumento((HasarImpresoraFiscalRG3561.TiposComprobante)comprobante);
                 }
             }
             catch (hfl.argentina.HasarException ex)
@@ -382,7 +382,7 @@ namespace Hasar2G
                 }
                 else
                 {
-                    p.ImprimirItem(descItem, cantidad, monto, HasarImpresoraFiscalRG3561.CondicionesIVA.IMPRESORA_FISCAL_RG3561_GRAVADO, iva, HasarImpresoraFiscalRG3561.ModosDeMonto.IMPRESORA_FISCAL_RG3561_MODO_SUMA_MONTO, HasarImpresoraFiscalRG3561.ModosDeImpuestosInternos.IMPRESORA_FISCAL_RG3561_ALICUOTA, impInt, (HasarImpresoraFiscalRG3561.ModosDeDisplay.IMPRESORA_FISCAL_RG3561_MOSTRAR_TOTAL), (HasarImpresoraFiscalRG3561.ModosDePrecio.IMPRESORA_FISCAL_RG3561_PRECIO_FINAL_CON_IVA), "1");
+                    p.ImprimirItem(descItem, cantidad, monto, HasarImpresoraFiscalRG3561.CondicionesIVA.IMPRESORA_FISCAL_RG3561_GRAVADO, iva, HasarImpresoraFiscalRG3561.ModosDeMonto.IMPRESORA_FISCAL_RG3561_MODO_SUMA_MONTO, HasarImpresoraFiscalRG3561.ModosDeImpuestosInternos.IMPRESORA_FISCAL_RG3561_ALICUOTA, impInt, HasarImpresoraFiscalRG3561.ModosDeDisplay.IMPRESORA_FISCAL_RG3561_MOSTRAR_TOTAL, HasarImpresoraFiscalRG3561.ModosDePrecio.IMPRESORA_FISCAL_RG3561_PRECIO_FINAL_CON_IVA, "1");
                 }
             }
             catch (hfl.argentina.HasarException ex)
