@@ -30,9 +30,8 @@ namespace nancyCom
 
             var uri = new Uri("https://127.0.0.1:8998");
             
-            var nancyHost = new NancyHost(uri, new DefaultNancyBootstrapper(), hostConfigs);
-            host = nancyHost;
-            nancyHost.Start();
+            host = new NancyHost(uri, new DefaultNancyBootstrapper(), hostConfigs);
+            host.Start();
          
 
         }

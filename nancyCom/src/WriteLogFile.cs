@@ -24,7 +24,7 @@ namespace nancyCom
 
 
                 FileStream objFilestream = new FileStream(string.Format("{0}\\{1}", filePath, strFileName), FileMode.Append, FileAccess.Write);
-                StreamWriter objStreamWriter = new StreamWriter((Stream)objFilestream);
+                StreamWriter objStreamWriter = new StreamWriter(objFilestream);
                 strAux = formatMessage(strMessage);
                 objStreamWriter.WriteLine(strAux);
                 objStreamWriter.Close();
